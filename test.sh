@@ -1,0 +1,8 @@
+#!/usr/bin/env bash
+# Builds every part and runs every test.
+set -euo pipefail
+cd "$(dirname "$0")"
+
+dotnet build ZaldaTix.HWAgent.slnx
+# One test project at a time: the status-check tests use the printer port 9100 on 127.0.0.1.
+dotnet test ZaldaTix.HWAgent.slnx --no-build -m:1
