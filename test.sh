@@ -2,6 +2,8 @@
 # Builds every part and runs every test.
 set -euo pipefail
 cd "$(dirname "$0")"
+# The System page's Restart and ShutDown reach the power command stand-in, never the machine's own.
+export PATH="$PWD/stubs:$PATH"
 
 dotnet build ZaldaTix.HWAgent.slnx
 # One test project at a time: the status-check tests use the printer port 9100 on 127.0.0.1.

@@ -8,6 +8,8 @@ builder.WebHost.UseUrls("http://localhost:5801");
 builder.Services.AddControllersWithViews();
 builder.Services.AddHealthChecks();
 builder.Services.AddSingleton<PrinterService>();
+builder.Services.AddSingleton<AgentSettingsStore>();
+builder.Services.AddSingleton<CertificateAuthority>();
 
 var app = builder.Build();
 

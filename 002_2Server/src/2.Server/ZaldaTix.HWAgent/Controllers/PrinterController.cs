@@ -8,10 +8,12 @@ namespace ZaldaTix.HWAgent.Controllers;
 public class PrinterController : Controller
 {
     private readonly PrinterService _printerService;
+    private readonly AgentSettingsStore _agentSettingsStore;
 
-    public PrinterController(PrinterService printerService)
+    public PrinterController(PrinterService printerService, AgentSettingsStore agentSettingsStore)
     {
         _printerService = printerService;
+        _agentSettingsStore = agentSettingsStore;
     }
 
     [HttpPost("print")]
@@ -28,6 +30,12 @@ public class PrinterController : Controller
 
     private async Task<IActionResult> RunAsync(PrinterSettings printerSettings, Func<IPrinter, Task> job)
     {
+        // In secure mode only a request with the current API key may print.
+        if (!_agentSettingsStore.AcceptApiKey(Request.Headers["X-Api-Key"]))
+        {
+            return Unauthorized();
+        }
+
         try
         {
             await _printerService.RunAsync(printerSettings, job);
