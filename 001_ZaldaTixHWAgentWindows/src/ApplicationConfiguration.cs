@@ -11,6 +11,6 @@ internal static partial class ApplicationConfiguration
         // see https://aka.ms/applicationconfiguration.
         Application.EnableVisualStyles();
         Application.SetCompatibleTextRenderingDefault(false);
-        Application.SetHighDpiMode(HighDpiMode.SystemAware);
+        // .NET Framework reads the high DPI mode (SystemAware) from App.config's ApplicationConfigurationSection.
     }
 }

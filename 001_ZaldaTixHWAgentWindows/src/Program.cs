@@ -19,7 +19,9 @@ internal static class Program
     private static void Main (string [] args)
     {
         var currentProcess = Process.GetCurrentProcess ();
+        // Mono names another mono process after its runtime, mono-sgen; its command line names the assembly.
         var runningProcess = Process.GetProcessesByName (currentProcess.ProcessName)
+            .Concat (Process.GetProcessesByName ("mono-sgen").Where (p => File.ReadAllText ($"/proc/{p.Id}/cmdline").Contains (currentProcess.ProcessName + ".exe")))
             .Where (p => p.Id != currentProcess.Id)
             .FirstOrDefault ();
 

@@ -40,7 +40,7 @@ namespace ZaldaTix.HWAgent.Windows
                     var totalBytes = response.Content.Headers.ContentLength ?? -1L;
 
                     using var fileStream = new FileStream(tempPath, FileMode.Create, FileAccess.Write, FileShare.None);
-                    using var downloadStream = await response.Content.ReadAsStreamAsync (_cancellationTokenSourceForDownload.Token);
+                    using var downloadStream = await response.Content.ReadAsStreamAsync ();
                     
                     var buffer = new byte[8192];
                     var totalBytesRead = 0L;

@@ -86,7 +86,7 @@ namespace ZaldaTix.HWAgent.Windows
                 string lastCompatibleVersion = "0.0.0";
                 string currentVersion = "0.0.0";
 
-                if (hwAgentTask.IsCompletedSuccessfully)
+                if (hwAgentTask.Status == TaskStatus.RanToCompletion)
                 {
                     (latestVersion, lastCompatibleVersion) = hwAgentTask.Result;
                 }
@@ -97,7 +97,7 @@ namespace ZaldaTix.HWAgent.Windows
                     _log.Error("Error fetching HWAgent version: " + hwAgentTask.Exception?.Message);
                 }
 
-                if (currentVersionTask.IsCompletedSuccessfully)
+                if (currentVersionTask.Status == TaskStatus.RanToCompletion)
                 {
                     currentVersion = currentVersionTask.Result;
                 }
