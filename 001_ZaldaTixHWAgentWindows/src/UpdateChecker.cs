@@ -37,6 +37,7 @@ namespace ZaldaTix.HWAgent.Windows
                 {
                     var updateURL = _updateUrlTemplate.Replace("{version}", $"{version.Major}.{version.Minor}.{version.Build}");
                     var response = await client.GetAsync(updateURL, HttpCompletionOption.ResponseHeadersRead, _cancellationTokenSourceForDownload.Token);
+                    response.EnsureSuccessStatusCode();
                     var totalBytes = response.Content.Headers.ContentLength ?? -1L;
 
                     using var fileStream = new FileStream(tempPath, FileMode.Create, FileAccess.Write, FileShare.None);

@@ -53,4 +53,17 @@ public class UpdateCheckerTests
         Assert.IsAssignableFrom<OperationCanceledException>(completed.Error);
         Assert.Equal(1, progressEvents);
     }
+
+    [Fact]
+    public async Task InstallerNotFound_CompletesAsAFailure()
+    {
+        using var updateServer = new WebStub(WebStub.UpdateServer, _ => null);
+        var updateChecker = new UpdateChecker();
+        AsyncCompletedEventArgs? completed = null;
+        updateChecker.DownloadCompleted += (_, e) => completed = e;
+        await Assert.ThrowsAsync<HttpRequestException>(() => updateChecker.DownloadAndInstall(new Version(1, 2, 0)));
+
+        Assert.False(completed!.Cancelled);
+        Assert.IsType<HttpRequestException>(completed.Error);
+    }
 }
