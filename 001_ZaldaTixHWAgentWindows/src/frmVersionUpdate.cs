@@ -28,9 +28,7 @@ namespace ZaldaTix.HWAgent.Windows
             {
                 progressBar.Hide();
                 progressBar.Value = 0;
-                // A null Error is handled before Cancelled, so a cancelled download that carries
-                // no error is reported as a success.
-                if (result.Error == null)
+                if (result.Error == null && !result.Cancelled)
                 {
                     DisplayHomePanel();
                     lblUpdateStatus.Text = "Update downloaded successfully.";
