@@ -190,11 +190,18 @@ internal static class Program
 
     private static async void ShowAbout (object? sender, EventArgs e)
     {
-        MessageBox.Show (
-            $"ZaldaTix HareWare Agent" +
-            $"\nVersion: {await new VersionService().GetCurrentVersion()}" +
-            $"\n© ZaldaTix"
-            );
+        try
+        {
+            MessageBox.Show (
+                $"ZaldaTix HareWare Agent" +
+                $"\nVersion: {await new VersionService().GetCurrentVersion()}" +
+                $"\n© ZaldaTix"
+                );
+        }
+        catch (Exception ex)
+        {
+            MessageBox.Show (ex.Message, "ZaldaTix HW Agent", MessageBoxButtons.OK, MessageBoxIcon.Error);
+        }
     }
 
     private static void NotifyIcon_MouseDoubleClick(object? sender, MouseEventArgs e)
