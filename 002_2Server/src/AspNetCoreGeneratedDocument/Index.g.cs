@@ -13,7 +13,7 @@ namespace AspNetCoreGeneratedDocument
             ViewBag.Title = "System";
             Layout = "~/Pages/_Layout.cshtml";
 
-            WriteLiteral("<script type=\"text/javascript\">\n    function copyToClipboard(inputId, btn) {\n        navigator.clipboard.writeText(document.getElementById(inputId).value).then(function () {\n            var original = btn.innerHTML;\n            btn.innerHTML = '<i class=\"fa fa-clipboard-check\"></i>';\n            btn.classList.replace('btn-outline-secondary', 'btn-outline-success');\n            btn.disabled = true;\n            setTimeout(function () {\n                btn.innerHTML = original;\n                btn.classList.replace('btn-outline-success', 'btn-outline-secondary');\n                btn.disabled = false;\n            }, 3000);\n        });\n    }\n\n    function validateIpAddress(ip) {\n        var reg = \"((^|\\.)((25[0-5]_*)|(2[0-4]\\d_*)|(1\\d\\d_*)|([1-9]?\\d_*))){4}_*$\";\n        if (reg.test(email)) {\n            return true;\n        }\n        else {\n            return false;\n        }\n    }\n</script>\n<div class=\"section__content section__content--p30\">\n    <div class=\"container-fluid\">\n        <div class=\"col-lg-12\">\n\n   ");
+            WriteLiteral("<script type=\"text/javascript\">\n    function copyToClipboard(inputId, btn) {\n        navigator.clipboard.writeText(document.getElementById(inputId).value).then(function () {\n            var original = btn.innerHTML;\n            btn.innerHTML = '<i class=\"fa fa-clipboard-check\"></i>';\n            btn.classList.replace('btn-outline-secondary', 'btn-outline-success');\n            btn.disabled = true;\n            setTimeout(function () {\n                btn.innerHTML = original;\n                btn.classList.replace('btn-outline-success', 'btn-outline-secondary');\n                btn.disabled = false;\n            }, 3000);\n        });\n    }\n\n    function validateIpAddress(ip) {\n        var reg = /((^|\\.)((25[0-5]_*)|(2[0-4]\\d_*)|(1\\d\\d_*)|([1-9]?\\d_*))){4}_*$/;\n        if (reg.test(ip)) {\n            return true;\n        }\n        else {\n            return false;\n        }\n    }\n</script>\n<div class=\"section__content section__content--p30\">\n    <div class=\"container-fluid\">\n        <div class=\"col-lg-12\">\n\n   ");
             WriteLiteral("         <div class=\"card mb-4\">\n");
             if (ViewBag.Message != null)
             {
@@ -68,6 +68,8 @@ namespace AspNetCoreGeneratedDocument
                     }
                     else
                     {
+                        type = "Serial Port";
+
                         Write(string.Format("COM Port : {0}", (object)device));
                     }
                     WriteLiteral("                                </div>\n                            </div>\n                            <div class=\"row form-group\">\n                                <div class=\"col col-md-2\">\n                                    Connection Type :\n                                </div>\n                                <div class=\"col col-md-4\">\n                                    ");
