@@ -119,14 +119,14 @@ internal static class Program
 
         try
         {
-            var (latestVersion, lastCompatibleVersion) = await _frmVersionUpdate.CheckForUpdate ();
+            var (currentVersion, latestVersion) = await _frmVersionUpdate.CheckForUpdate ();
 
-            if (string.IsNullOrEmpty (latestVersion) || string.IsNullOrEmpty(lastCompatibleVersion))
+            if (string.IsNullOrEmpty (currentVersion) || string.IsNullOrEmpty(latestVersion))
                 return;
 
+            var current = new Version (currentVersion);
             var latest = new Version (latestVersion);
-            var lastCompatible = new Version (lastCompatibleVersion);
-            if (_notifyIcon is not null && latest < lastCompatible && Settings.Default.SkippedVersion != lastCompatibleVersion)
+            if (_notifyIcon is not null && current < latest && Settings.Default.SkippedVersion != latestVersion)
             {
                 // Show a notification in the tray
                 ShowUpdateNotification ();
