@@ -44,8 +44,7 @@ internal static class Program
 
         // Configure log4net
         log4net.Config.XmlConfigurator.Configure ();
-        var v = Assembly.GetExecutingAssembly ().GetName ().Version;
-        log.Info ($"Application Version {v} Starting");
+        log.Info ($"Application Version {Assembly.GetExecutingAssembly ().GetName ().Version} Starting");
 
         // Create the icons for the tray
         _originalIcon = new Icon (Path.Combine (
